@@ -9,10 +9,11 @@ namespace TMPro
     {
         public override char Validate(ref string text, ref int pos, char ch)
         {
-            // Returning (char)0 rejects the character; an accepted digit moves the caret one
-            // place.
+            // Returning (char)0 rejects the character; an accepted digit is added to the text
+            // and moves the caret one place.
             if (ch >= '0' && ch <= '9')
             {
+                text = text + ch;
                 pos += 1;
                 return ch;
             }
