@@ -174,9 +174,9 @@ namespace UnityEngine
     {
         public Vector2 size = new Vector2(1, 1);
 
-        internal bool Overlaps(BoxCollider2D o) =>
-            Math.Abs(transform.position.x - o.transform.position.x) < (size.x + o.size.x) / 2
-            && Math.Abs(transform.position.y - o.transform.position.y) < (size.y + o.size.y) / 2;
+        internal bool Overlaps(Vector2 center, Vector2 boxSize) =>
+            Math.Abs(transform.position.x - center.x) < (size.x + boxSize.x) / 2
+            && Math.Abs(transform.position.y - center.y) < (size.y + boxSize.y) / 2;
     }
 
     public struct RaycastHit2D
@@ -193,11 +193,9 @@ namespace UnityEngine
         /// </summary>
         public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance)
         {
-            var sweep = new GameObject("sweep").AddComponent<BoxCollider2D>();
-            Engine.objects.Remove(sweep.gameObject);
-            sweep.transform.position = new Vector3(origin.x + direction.x * distance / 2, origin.y + direction.y * distance / 2);
-            sweep.size = new Vector2(size.x + Math.Abs(direction.x) * distance, size.y + Math.Abs(direction.y) * distance);
-            return Object.FindObjectsOfType<BoxCollider2D>().Where(b => b.enabled && b.Overlaps(sweep))
+            var center = new Vector2(origin.x + direction.x * distance / 2, origin.y + direction.y * distance / 2);
+            var swept = new Vector2(size.x + Math.Abs(direction.x) * distance, size.y + Math.Abs(direction.y) * distance);
+            return Object.FindObjectsOfType<BoxCollider2D>().Where(b => b.enabled && b.Overlaps(center, swept))
                 .Select(b => new RaycastHit2D
                 {
                     collider = b,
