@@ -98,8 +98,8 @@ public class Destruible : Scrollable
         float flyTime = Vector3.Distance(transform.position, gr.transform.position) / 2 / ScrollManager.Instance.ScrollSpeed;
 
         // Target point is as far behind the repairer as the object is in front of it, so the arc
-        // overshoots; the duration passed in is also scaled by half the distance.
-        StartCoroutine(FlySequence(gr.transform.position + Vector3.right * -Vector3.Distance(transform.position, gr.transform.position), flyTime * Vector3.Distance(transform.position, gr.transform.position) / 2));
+        // overshoots.
+        StartCoroutine(FlySequence(gr.transform.position + Vector3.right * -Vector3.Distance(transform.position, gr.transform.position), flyTime));
     }
     private void DoKick()
     {

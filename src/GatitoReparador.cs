@@ -97,12 +97,15 @@ public class GatitoReparador : Gatito
 
 			if (d != null)
 			{
-				// Takes the first unrepaired object that is not already the target and warns about
-				// it.
-				if (d != currentDestruible && !d.Repaired)
+				// Takes the first unrepaired object and warns about it unless it is already the
+				// target.
+				if (!d.Repaired)
 				{
-					currentDestruible = d;
-					Warn(d);
+					if (d != currentDestruible)
+					{
+						currentDestruible = d;
+						Warn(d);
+					}
 					break;
 				}
 			}

@@ -80,6 +80,12 @@ public class MusicManager : MonoBehaviour
 
     private void Update()
     {
+        // The game-over clip keeps the lowered pitch that GameOverSequence gives it.
+        if (musicSource.clip == gameOverSound)
+        {
+            return;
+        }
+
         // Pitch is clamped to at least 1, so with pitchPerSpeed 0.1 it stays at 1 until the speed
         // ratio exceeds 6.
         musicSource.pitch = Mathf.Clamp((pitchPerSpeed * LevelManager.Instance.SpeedRatio) + 0.4f, 1, maxPitch);

@@ -118,6 +118,15 @@ public class GameTests
         Assert.True(Shows(screen, "Score: Score : 000300") && Shows(screen, "RepairerLives: ||"));
         Assert.DoesNotContain("Combo", screen);
         Assert.Equal(UnityEngine.Color.red, Color(repairer));
+
+        // With a second object in reach behind it, the nearer one stays the target.
+        Level();
+        Until(s => s.Contains("R!"));
+        var near = UnityEngine.Object.FindObjectsOfType<Destruible>().OrderBy(d => d.transform.position.x).First();
+        UnityEngine.Object.Instantiate(near, near.transform.position + Vector3.right, Quaternion.identity).Throw(Gatito.ThrowType.Roll);
+        Run("wait 0.25");
+        Run("Slide");
+        Assert.True(Shows(Until(s => s.Contains("sounds: catch")), "Score: Score : 000100"));
     }
 
     [Fact]
