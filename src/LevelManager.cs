@@ -59,10 +59,10 @@ public class LevelManager : MonoBehaviour
     /// <summary>
     /// 1 at the starting speed; rises as IncrementSpeed adds to it.
     /// </summary>
-    public float SpeedRatio { get => scrollMag.ScrollSpeed / startingScrollSpeed; }
+    public float SpeedRatio { get => scrollManager.ScrollSpeed / startingScrollSpeed; }
     #endregion
 
-    private ScrollManager scrollMag;
+    private ScrollManager scrollManager;
 
     private int lastIndex = 0;
     #endregion
@@ -85,8 +85,8 @@ public class LevelManager : MonoBehaviour
         instance = this;
 
         startingSpawnTime = spawnTime;
-        scrollMag = FindObjectOfType<ScrollManager>();
-        startingScrollSpeed = scrollMag.ScrollSpeed;
+        scrollManager = FindObjectOfType<ScrollManager>();
+        startingScrollSpeed = scrollManager.ScrollSpeed;
 
         gameOverScreen.gameObject.SetActive(false);
 
@@ -122,10 +122,10 @@ public class LevelManager : MonoBehaviour
     #region Level Actions
     private void IncrementSpeed()
     {
-        scrollMag.ScrollSpeed += speedAdd;
+        scrollManager.ScrollSpeed += speedAdd;
         // Spawn gap shrinks in proportion to speed: from 6 to 7 with a 2 s start gives 6/7*2 ≈
         // 1.71 s.
-        spawnTime = (startingScrollSpeed / scrollMag.ScrollSpeed) * startingSpawnTime;
+        spawnTime = (startingScrollSpeed / scrollManager.ScrollSpeed) * startingSpawnTime;
     }
     #endregion
 
@@ -184,9 +184,9 @@ public class LevelManager : MonoBehaviour
     /// After a pattern finishes, the next one is scheduled with the current, possibly shorter,
     /// spawn gap.
     /// </summary>
-    private IEnumerator PatternSequence(Pattern pp)
+    private IEnumerator PatternSequence(Pattern pattern)
     {
-        foreach (float time in pp.times)
+        foreach (float time in pattern.times)
         {
             yield return new WaitForSeconds(time);
             SpawnObject();
