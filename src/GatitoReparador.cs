@@ -26,7 +26,7 @@ public class GatitoReparador : Gatito
 	[SerializeField]
 	private float warnDistance = 5f;
 
-	private bool caching = false;
+	private bool catching = false;
 
 	private int score = 0;
 	#endregion
@@ -174,7 +174,7 @@ public class GatitoReparador : Gatito
 		check.gameObject.SetActive(false);
 		scoreMult = 0;
 		currentDestruible = null;
-		caching = false;
+		catching = false;
 	}
 
 	public void Reparar(Destruible p_destruible, ThrowType p_throw)
@@ -215,7 +215,7 @@ public class GatitoReparador : Gatito
 		if (p_destruible != null)
 		{
 			check.gameObject.SetActive(true);
-			caching = true;
+			catching = true;
 
 			animador.Play(p_throw.ToString(), 0, 0);
 
@@ -256,7 +256,7 @@ public class GatitoReparador : Gatito
 		currentCooldown = 0;
 
 		StartCoroutine(RepairedObject(p_destruible));
-		caching = false;
+		catching = false;
 	}
 
 	/// <summary>
@@ -277,7 +277,7 @@ public class GatitoReparador : Gatito
 
 		p_destruible.Gone = true;
 		destruible.SetParent(null);
-		destruible.transform.position = transform.position;
+		destruible.position = transform.position;
 		p_destruible.enabled = true;
 	}
 	#endregion
